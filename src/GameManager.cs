@@ -101,7 +101,7 @@ public class GameManager : MonoBehaviour
         timeManager.reset();
         if (gameOver)
         {
-            uiManager.victory(Turn.Color);
+            uiManager.victory(controllerManager.NextTurn.Color);
         }
         else
         {
@@ -583,7 +583,7 @@ public class GameManager : MonoBehaviour
                     }
                     else
                     {
-                        currentPoint = minimaxHelper(team, depth, false, int.MinValue, int.MaxValue, newPoints, timeLimit);
+                        currentPoint = minimaxHelper(team, depth, true, int.MinValue, int.MaxValue, newPoints, timeLimit);
                         backgroundUndo();
                     }
                     if (currentPoint < max)

@@ -16,7 +16,7 @@ public class SlideMover : Mover {
             return target;
         }
         set {
-            if (Target == transform.position) { return; }
+            if (value == transform.localPosition) { return; }
             audioSource.Play();
             enabled = true;
             target = value;
