@@ -15,7 +15,6 @@ using Vuforia;
 public class Player {
     private const float STEP = 0.02f;
     private const float SETTLE_LIMIT = 30;
-    private static readonly string[] STATES = { "Main", "Play", "Paused", "Options", "Players2", "Victory" };
 
     private readonly Scene scene;
     private readonly bool realTime;
@@ -171,7 +170,7 @@ public class Player {
     public string screen() {
         StringBuilder text = new StringBuilder();
         UIState state = (UIState)Array.FindIndex(scene.panels, p => p.activeInHierarchy);
-        text.AppendLine("== " + STATES[(int)state] + " ==  buttons: " + string.Join(" ", buttons.Keys.Where(b => offered(b, state))));
+        text.AppendLine("== " + state + " ==  buttons: " + string.Join(" ", buttons.Keys.Where(b => offered(b, state))));
         if (state == UIState.Players2) {
             for (int i = 0; i < 2; ++i) {
                 text.AppendLine("side " + i + ": " + scene.typeSelecter.switchers[i].text.text + ", " + colorName(scene.colorSelecter.images[i].color)

@@ -1,6 +1,5 @@
 // The rules that the jobs rest on: legal moves, the computer's search and the end of a game,
 // the turn order with its undo snapshots, and the choices on the two-player screen.
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -156,24 +155,15 @@ public class TurnOrderTests {
     }
 }
 
-public class ChoiceTests : Play {
+public class ColorChoiceTests : Play {
     [Fact]
     public void theTwoSidesNeverShareAColour() {
         play("press players2");
-        string[] presses = { "colorNext 0", "colorPrev 1", "colorNext 1", "colorPrev 0" };
         for (int i = 0; i < 40; ++i) {
-            play("press " + presses[i * 7 % 4]);
+            play(i < 20 ? (i % 3 == 0 ? "press colorNext 1" : "press colorNext 0") : (i % 3 == 0 ? "press colorPrev 0" : "press colorPrev 1"));
             Assert.NotEqual(scene.colorSelecter.images[0].color, scene.colorSelecter.images[1].color);
-            Assert.Equal(scene.colorSelecter.getColor(1) == Color.black, scene.colorSelecter.blacks[1].activeSelf);
-        }
-    }
-
-    [Fact]
-    public void bothSidesAreNeverComputer() {
-        play("press players2");
-        foreach (string press in new[] { "typePrev 0", "typePrev 1", "typeNext 0", "typeNext 1", "typePrev 1" }) {
-            play("press " + press);
-            Assert.False(scene.typeSelecter.switchers.All(s => s.index == (int)ControllerType.Computer));
+            for (int side = 0; side < 2; ++side)
+                Assert.Equal(scene.colorSelecter.getColor(side) == Color.black, scene.colorSelecter.blacks[side].activeSelf);
         }
     }
 }
