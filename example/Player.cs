@@ -76,8 +76,7 @@ public class Player {
     private string press(string name, int index) {
         if (!buttons.TryGetValue(name, out var button))
             return "no button " + name;
-        bool shown = name == "undo" ? scene.undoButton.activeInHierarchy : button.panels.Any(p => scene.panels[(int)p].activeInHierarchy);
-        if (!shown)
+        if (!offered(name, shownState))
             return "the screen doesn't offer " + name;
         bool indexed = name.StartsWith("type") || name.StartsWith("color");
         if (indexed && (index < 0 || index > 1))
@@ -169,7 +168,7 @@ public class Player {
 
     public string screen() {
         StringBuilder text = new StringBuilder();
-        UIState state = (UIState)Array.FindIndex(scene.panels, p => p.activeInHierarchy);
+        UIState state = shownState;
         text.AppendLine("== " + state + " ==  buttons: " + string.Join(" ", buttons.Keys.Where(b => offered(b, state))));
         if (state == UIState.Players2) {
             for (int i = 0; i < 2; ++i) {
@@ -196,6 +195,10 @@ public class Player {
         if (board != null && board.activeInHierarchy)
             drawBoard(text);
         return text.ToString();
+    }
+
+    private UIState shownState {
+        get { return (UIState)Array.FindIndex(scene.panels, p => p.activeInHierarchy); }
     }
 
     private bool offered(string button, UIState state) {

@@ -88,10 +88,6 @@ namespace UnityEngine {
         public override int GetHashCode() {
             return HashCode.Combine(x, y, z);
         }
-
-        public override string ToString() {
-            return "(" + x + ", " + y + ", " + z + ")";
-        }
     }
 
     public struct Color {

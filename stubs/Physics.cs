@@ -54,14 +54,8 @@ namespace UnityEngine {
         }
     }
 
-    public class Collider : Component {
-        [SerializeField]
-        private bool m_Enabled = true;
-
-        public bool enabled {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
+    // Switched on and off as a Behaviour is.
+    public class Collider : Behaviour {
     }
 
     // A box given by its centre and size in its object's local space.

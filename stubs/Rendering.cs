@@ -9,16 +9,10 @@ namespace UnityEngine {
         public Color color { get; set; } = Color.white;
     }
 
-    public class Renderer : Component {
-        [SerializeField]
-        private bool m_Enabled = true;
+    // Switched on and off as a Behaviour is.
+    public class Renderer : Behaviour {
         [SerializeField]
         private Material m_Material = new Material();
-
-        public bool enabled {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         // Each renderer has its own material, so colouring one object leaves its copies alone.
         public Material material {
