@@ -28,6 +28,8 @@ public class GameManager : MonoBehaviour
     private bool gameOver;
     public Piece aiPick;
     private Vector2Int aiTarget;
+    private Thread aiThread;
+    private volatile bool stopThinking;
 
     [SerializeField]
     private GameObject[] prefabs;
@@ -109,8 +111,8 @@ public class GameManager : MonoBehaviour
             bool switchable = controllerManager.switchableWhenRemove(Turn.Id);
             if (switchable && Turn.Type == ControllerType.Computer)
             {
-                Thread thread = new Thread(() => artificialIntelligence(1, int.MaxValue));
-                thread.Start();
+                aiThread = new Thread(() => artificialIntelligence(1, int.MaxValue));
+                aiThread.Start();
                 return;
             }
             List<Moves> playerMoves = moves(Turn);
@@ -165,8 +167,8 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                Thread thread = new Thread(() => artificialIntelligence(1));
-                thread.Start();
+                aiThread = new Thread(() => artificialIntelligence(1));
+                aiThread.Start();
             }
             updateUndoButton();
         }
@@ -265,6 +267,7 @@ public class GameManager : MonoBehaviour
     {
         if (!controllerManager.switchableWhenRemove(controller.Id))
         {
+            checkMates.Add(new List<Piece>());
             return true;
         }
         List<Piece> checkMatePieces = new List<Piece>();
@@ -386,6 +389,7 @@ public class GameManager : MonoBehaviour
                 for (int i = 0; i < lastCheckMatePieces.Count; i++)
                 {
                     lastCheckMatePieces[i].revive();
+                    Board.set(lastCheckMatePieces[i].Position, lastCheckMatePieces[i]);
                 }
                 checkMates.RemoveAt(checkMates.Count - 1);
             }
@@ -485,7 +489,7 @@ public class GameManager : MonoBehaviour
                 }
                 if (timeLimit)
                 {
-                    if (timeManager.time >= thinkingTime)
+                    if (stopThinking || timeManager.time >= thinkingTime)
                     {
                         return false;
                     }
@@ -503,7 +507,7 @@ public class GameManager : MonoBehaviour
         }
         if (timeLimit)
         {
-            if (timeManager.time >= thinkingTime)
+            if (stopThinking || timeManager.time >= thinkingTime)
             {
                 return points;
             }
@@ -806,6 +810,12 @@ public class GameManager : MonoBehaviour
 
     public void newGame(ControllerType type1, Color color1, ControllerType type2, Color color2)
     {
+        if (aiThread != null)
+        {
+            stopThinking = true;
+            aiThread.Join();
+            stopThinking = false;
+        }
         if (Game == null)
         {
             gameManager = this;

@@ -120,6 +120,17 @@ public class JobTests : Play {
         Assert.Equal("kP ", cell(screen, 0, 2));
         Assert.Equal(" . ", cell(screen, 0, 1));
         Assert.Equal(0, game.Turn.Id);
+
+        // A new game started while the computer still thinks: its search stops and leaves the new board alone.
+        play("press pause|press options|slide 5|press back|press mainMenu|press players2|press typeNext 0");
+        scene.uiManager.newGame();
+        scene.uiManager.pause();
+        scene.uiManager.mainMenu();
+        scene.uiManager.players2();
+        screen = play("press typePrev 0|press newGame|marker found|wait 6");
+        Assert.Equal(16, count(screen, "w"));
+        Assert.Equal(16, count(screen, "k"));
+        Assert.Equal(20, legalMoves());
     }
 
     [Fact]

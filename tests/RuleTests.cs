@@ -45,6 +45,10 @@ public class MoveRuleTests : Play {
         screen = play("tap 7 3", "tap 4 0");
         Assert.StartsWith("== Victory ==", screen);
         Assert.Contains("victory: WHITE", screen);
+        game.userUndo();
+        screen = play("wait 1");
+        Assert.Equal("kK#", cell(screen, 4, 0));
+        Assert.Equal("wQ ", cell(screen, 7, 3));
     }
 
     [Fact]
