@@ -840,9 +840,9 @@ public class GameManager : MonoBehaviour
         {
             pieces.Add(new List<Piece>());
         }
-        for (Vector2Int position = new Vector2Int(); position.x < 8; position.x += 1)
+        for (Vector2Int position = new Vector2Int(); position.x < Board.SIZE_X; position.x += 1)
         {
-            for (position.y = 0; position.y < 8; position.y += 1)
+            for (position.y = 0; position.y < Board.SIZE_Y; position.y += 1)
             {
                 Piece piece = Board.at(position);
                 if (piece != null)
