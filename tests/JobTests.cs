@@ -1,4 +1,4 @@
-// One test for each job of ../shared/JOBS.md, played through the example's scene.
+// One test for each thing a player does in the game, played through the example's scene.
 using System;
 using UnityEngine;
 using Xunit;
